@@ -1,12 +1,9 @@
 using System.Diagnostics;
-using System.Runtime.InteropServices;
 using NanoByte.Common;
 using NanoByte.Common.Native;
 using NanoByte.Common.Storage;
-using NanoByte.Common.Streams;
 using NanoByte.Common.Tasks;
 using ZeroInstall.Model;
-using ZeroInstall.Model.Preferences;
 using ZeroInstall.Model.Selection;
 using ZeroInstall.Store;
 using ZeroInstall.Store.Deployment;

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using Windows.Win32.System.Com;
 
 namespace Windows.Win32.UI.Shell
 {
