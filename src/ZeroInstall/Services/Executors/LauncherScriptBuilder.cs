@@ -13,12 +13,12 @@ namespace ZeroInstall.Services.Executors;
 /// <param name="getDirName">Gives an implementation's folder name in the target folder, relative to it.</param>
 public abstract class LauncherScriptBuilder(Func<ImplementationSelection, string> getDirName)
 {
-    // The variable the scripts keep their folder in; reserved on every OS so selections stay portable.
-    private protected const string DirVariable = "_0install_dir";
+    // The variable the scripts keep their folder in.
+    private protected const string DirVariable = "_launcher_dir";
 
     private const string BinDir = "bin";
     private readonly List<string> _lines = [];
-    private readonly Dictionary<string, (string Name, byte[] Content)> _executables = new(StringComparer.OrdinalIgnoreCase);
+    private readonly Dictionary<string, (string Name, byte[] Content)> _executables = [];
     private string? _start;
     private bool _binOnPath;
 
@@ -50,7 +50,7 @@ public abstract class LauncherScriptBuilder(Func<ImplementationSelection, string
     /// Turns the bindings of <paramref name="selections"/> into launcher lines and executables, and sets the main command to start.
     /// Implementations whose ID starts with "package:" have no folder in the target, so their bindings are skipped.
     /// </summary>
-    /// <exception cref="ArgumentException">A command is missing or has no path, or a binding names an invalid variable or executable.</exception>
+    /// <exception cref="ArgumentException">A command is missing or has no path.</exception>
     public void Inject(Selections selections)
     {
         #region Sanity checks
@@ -65,10 +65,10 @@ public abstract class LauncherScriptBuilder(Func<ImplementationSelection, string
                 switch (binding)
                 {
                     case EnvironmentBinding env:
-                        _lines.Add(Set(CheckVariable(env.Name), env.Value is {} value ? Quote(value) : FromScriptDir(Join(dir, env.Insert)), env.Mode));
+                        _lines.Add(Set(env.Name, env.Value is {} value ? Quote(value) : FromScriptDir(Join(dir, env.Insert)), env.Mode));
                         break;
                     case ExecutableInVar exe:
-                        _lines.Add(Set(CheckVariable(exe.Name), FromScriptDir(Join(BinDir, AddExecutable(implementation, dir, exe))), EnvironmentMode.Replace));
+                        _lines.Add(Set(exe.Name, FromScriptDir(Join(BinDir, AddExecutable(implementation, dir, exe))), EnvironmentMode.Replace));
                         break;
                     case ExecutableInPath exe:
                         AddExecutable(implementation, dir, exe);
@@ -82,8 +82,7 @@ public abstract class LauncherScriptBuilder(Func<ImplementationSelection, string
         var main = selections.Implementations.FirstOrDefault(x => x.InterfaceUri == selections.InterfaceUri)
                 ?? throw new ArgumentException($"No implementation is selected for {selections.InterfaceUri}.", nameof(selections));
         var (path, arguments) = GetCommand(main, selections.Command);
-        // A package implementation has no folder in the target, so its command path is used as it is.
-        _start = Start(IsPackage(main) ? Quote(path) : FromScriptDir(Join(getDirName(main), path)), arguments);
+        _start = Start(FromScriptDir(Join(getDirName(main), path)), arguments);
     }
 
     /// <summary>Gets the launcher script. Call <see cref="Inject"/> first.</summary>
@@ -118,20 +117,8 @@ public abstract class LauncherScriptBuilder(Func<ImplementationSelection, string
     private string AddExecutable(ImplementationSelection implementation, string dir, ExecutableInBinding binding)
     {
         string name = binding.Name + ExecutableExtension;
-        if (name is "" or "." or ".." || name.Any(c => char.IsControl(c) || @"/\:*?""<>|".Contains(c)))
-            throw new ArgumentException($"Invalid executable name: {binding.Name}");
-
         var (path, arguments) = GetCommand(implementation, binding.Command);
-        var content = Executable(Join(dir, path), arguments);
-        // Names that differ only in case clash on some file systems.
-        if (_executables.TryGetValue(name, out var existing) && (existing.Name != name || !existing.Content.SequenceEqual(content)))
-            throw new ArgumentException($"Bindings ask for different executables named {name}.");
-        _executables[name] = (name, content);
+        _executables[name] = (name, Executable(Join(dir, path), arguments));
         return name;
     }
-
-    private static string CheckVariable(string name)
-        => name.Length != 0 && !char.IsAsciiDigit(name[0]) && name.All(c => char.IsAsciiLetterOrDigit(c) || c == '_') && name != DirVariable
-            ? name
-            : throw new ArgumentException($"Invalid environment variable name: {name}");
 }

@@ -35,9 +35,7 @@ internal sealed class WindowsLauncherScriptBuilder(Func<ImplementationSelection,
         => string.Join("\r\n", ["$ErrorActionPreference = 'Stop'", ..lines, ""]);
 
     private protected override byte[] Executable(string path, IEnumerable<string> arguments)
-        => path.IndexOfAny(['"', '\r', '\n']) >= 0
-            ? throw new ArgumentException($"Invalid command path: {path}")
-            : Cmd(string.Join(" ", [$"\"%~dp0..\\{path.Replace("%", "%%")}\"", ..arguments.Select(CmdQuote), "%*"]));
+        => Cmd(string.Join(" ", [$"\"%~dp0..\\{path.Replace("%", "%%")}\"", ..arguments.Select(CmdQuote), "%*"]));
 
     private static byte[] Cmd(string line) => Encoding.UTF8.GetBytes($"@echo off\r\n{line}\r\nexit /b %ERRORLEVEL%\r\n");
 
@@ -45,7 +43,6 @@ internal sealed class WindowsLauncherScriptBuilder(Func<ImplementationSelection,
     // cmd.exe toggles its own quoting at every quote, so literal quotes go outside the quoted parts, escaped with ^.
     private static string CmdQuote(string value)
     {
-        if (value.IndexOfAny(['\r', '\n']) >= 0) throw new ArgumentException($"A .cmd file cannot pass on an argument with a line break: {value}");
         if (value.Length == 0) return "\"\"";
 
         var builder = new StringBuilder();

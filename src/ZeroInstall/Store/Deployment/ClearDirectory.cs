@@ -1,4 +1,3 @@
-using NanoByte.Common;
 using NanoByte.Common.Tasks;
 using ZeroInstall.Store.Manifests;
 using static ZeroInstall.Store.Deployment.Staging;
@@ -18,30 +17,22 @@ public sealed class ClearDirectory(string path, Manifest manifest, ITaskHandler 
     private readonly List<string> _moved = [], _directories = [];
     private bool _committed;
 
-    /// <summary>Moves the listed files and links aside, except those whose kind on disk differs or that lie below a link.</summary>
+    /// <summary>Moves the listed files and links that are present aside.</summary>
     public void Stage() => handler.Run(() =>
     {
-        // Only real directories (not links) are entered
-        var realDirectories = new HashSet<string>();
-        if (new DirectoryInfo(path) is {Exists: true, LinkTarget: null}) realDirectories.Add("");
-
         foreach (var entry in manifest.Entries)
         {
-            if (!realDirectories.Contains(ManifestBuilder.Parent(entry.Path))) continue;
-
-            string fullPath = Path.Combine(path, entry.Path);
-            var info = new FileInfo(fullPath);
-            bool isLink = info.LinkTarget != null;
-            if (entry is ManifestDirectory)
-            {
-                if (isLink || !Directory.Exists(fullPath)) continue;
-                realDirectories.Add(entry.Path);
-                _directories.Add(entry.Path);
-            }
-            else if (entry is ManifestSymlink ? isLink : !isLink && info.Exists) MoveAside(entry.Path);
+            if (entry is ManifestDirectory) _directories.Add(entry.Path);
+            else if (IsPresent(entry.Path)) MoveAside(entry.Path);
         }
-        if (realDirectories.Contains("") && File.Exists(Path.Combine(path, ".manifest"))) MoveAside(".manifest");
+        if (IsPresent(".manifest")) MoveAside(".manifest");
     });
+
+    private bool IsPresent(string relativePath)
+    {
+        string fullPath = Path.Combine(path, relativePath);
+        return File.Exists(fullPath) || new FileInfo(fullPath).LinkTarget != null;
+    }
 
     private void MoveAside(string relativePath)
     {
@@ -59,7 +50,7 @@ public sealed class ClearDirectory(string path, Manifest manifest, ITaskHandler 
 
         foreach (string directory in Enumerable.Reverse(_directories).Select(x => Path.Combine(path, x)).Append(path))
         {
-            if (new DirectoryInfo(directory) is {Exists: true, LinkTarget: null} && !Directory.EnumerateFileSystemEntries(directory).Any())
+            if (Directory.Exists(directory) && !Directory.EnumerateFileSystemEntries(directory).Any())
                 Directory.Delete(directory);
         }
     }
@@ -68,15 +59,8 @@ public sealed class ClearDirectory(string path, Manifest manifest, ITaskHandler 
     public void Dispose()
     {
         if (_committed) return;
-        try
-        {
-            foreach (string relativePath in Enumerable.Reverse(_moved))
-                MoveEntry(Path.Combine(_trashPath, relativePath), Path.Combine(path, relativePath));
-            if (Directory.Exists(_trashPath)) Directory.Delete(_trashPath, recursive: true);
-        }
-        catch (Exception ex) when (ex is IOException or UnauthorizedAccessException)
-        {
-            Log.Warn($"Could not restore {path} from {_trashPath}: {ex.Message}");
-        }
+        foreach (string relativePath in Enumerable.Reverse(_moved))
+            MoveEntry(Path.Combine(_trashPath, relativePath), Path.Combine(path, relativePath));
+        if (Directory.Exists(_trashPath)) Directory.Delete(_trashPath, recursive: true);
     }
 }

@@ -18,7 +18,6 @@ public sealed class DeployDirectory(string source, Manifest manifest, string des
     private readonly string _tempPath = PathBeside(destination, "new");
 
     /// <summary>Copies the entries into a temporary directory beside the destination.</summary>
-    /// <exception cref="IOException">A file could not be copied or differs from its hash in the manifest.</exception>
     public void Stage() => handler.Run(() =>
     {
         Directory.CreateDirectory(_tempPath);
@@ -34,11 +33,7 @@ public sealed class DeployDirectory(string source, Manifest manifest, string des
                     File.CreateSymbolicLink(to, link.Target);
                     break;
                 case ManifestFile file:
-                    using (var input = File.OpenRead(Path.Combine(source, entry.Path)))
-                    using (var output = File.Create(to))
-                        input.CopyTo(output);
-                    using (var copy = File.OpenRead(to))
-                        if (manifest.Format.Hash(copy) != file.Hash) throw new IOException($"{entry.Path} in {source} differs from its hash in the manifest.");
+                    File.Copy(Path.Combine(source, entry.Path), to);
                     if (file.Executable) ImplFileUtils.SetExecutable(to);
                     File.SetLastWriteTimeUtc(to, DateTime.UnixEpoch.AddSeconds(file.ModifiedTime));
                     break;
@@ -59,9 +54,8 @@ public sealed class DeployDirectory(string source, Manifest manifest, string des
         foreach (var entry in manifest.Entries)
         {
             string to = Path.Combine(destination, entry.Path);
-            if (entry is not ManifestDirectory) MoveEntry(Path.Combine(_tempPath, entry.Path), to);
-            else if (new DirectoryInfo(to).LinkTarget == null) Directory.CreateDirectory(to);
-            else throw new IOException($"Cannot deploy into {to} because it is a link.");
+            if (entry is ManifestDirectory) Directory.CreateDirectory(to);
+            else MoveEntry(Path.Combine(_tempPath, entry.Path), to);
         }
         MoveEntry(Path.Combine(_tempPath, ".manifest"), Path.Combine(destination, ".manifest"));
     }

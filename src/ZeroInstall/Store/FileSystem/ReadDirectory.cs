@@ -12,12 +12,7 @@ namespace ZeroInstall.Store.FileSystem;
 public sealed class ReadDirectory(string path, ManifestBuilder builder) : ITask
 {
     /// <inheritdoc/>
-    public void Run()
-    {
-        var root = new DirectoryInfo(path);
-        if (!root.Exists) throw new DirectoryNotFoundException($"Directory not found: {path}");
-        Walk(root, "");
-    }
+    public void Run() => Walk(new DirectoryInfo(path), "");
 
     private void Walk(DirectoryInfo directory, string prefix)
     {
