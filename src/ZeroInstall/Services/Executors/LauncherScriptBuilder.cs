@@ -18,7 +18,7 @@ public abstract class LauncherScriptBuilder(Func<ImplementationSelection, string
 
     private const string BinDir = "bin";
     private readonly List<string> _lines = [];
-    private readonly Dictionary<string, (string Name, byte[] Content)> _executables = [];
+    private readonly Dictionary<string, byte[]> _executables = [];
     private string? _start;
     private bool _binOnPath;
 
@@ -89,7 +89,7 @@ public abstract class LauncherScriptBuilder(Func<ImplementationSelection, string
     public string GetLauncher() => Launcher([.._lines, _start ?? throw new InvalidOperationException("Call Inject() first.")]);
 
     /// <summary>Gets the executables for bin/. Their names include any extension.</summary>
-    public IEnumerable<(string Name, byte[] Content)> GetExecutables() => _executables.Values;
+    public IEnumerable<(string Name, byte[] Content)> GetExecutables() => _executables.Select(x => (x.Key, x.Value));
 
     // The scripting of the target OS. Paths given to FromScriptDir() are relative to the script's folder (for bin/ executables, the folder above);
     // Start() adds the script's own arguments and passes on the exit code.
@@ -118,7 +118,7 @@ public abstract class LauncherScriptBuilder(Func<ImplementationSelection, string
     {
         string name = binding.Name + ExecutableExtension;
         var (path, arguments) = GetCommand(implementation, binding.Command);
-        _executables[name] = (name, Executable(Join(dir, path), arguments));
+        _executables[name] = Executable(Join(dir, path), arguments);
         return name;
     }
 }
