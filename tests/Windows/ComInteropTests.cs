@@ -136,5 +136,7 @@ public unsafe class ComInteropTests
         Assert.Equal("himl", Assert.Throws<ArgumentNullException>(() => taskbar.ThumbBarSetImageList(default, null!)).ParamName);
         Assert.Throws<ArgumentException>(() => typeInfo.GetIDsOfNames(new PWSTR[2], new int[3]));
         Assert.Throws<ArgumentException>(() => typeInfo.GetIDsOfNames(new PWSTR[3], new int[2]));
+        Assert.Throws<ArgumentException>(() => typeInfo.GetIDsOfNames(new PWSTR[2], default));
+        Assert.Throws<ArgumentException>(() => typeInfo.GetIDsOfNames(default, new int[2]));
     }
 }

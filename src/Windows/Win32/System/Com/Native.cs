@@ -352,12 +352,11 @@ namespace Windows.Win32.System.Com
             fixed (int* local_pMemId = &pMemId.GetPinnableReference())
             fixed (global::Windows.Win32.Foundation.PWSTR* local_rgszNames = &rgszNames.GetPinnableReference())
             {
-                // When both spans are given they must be the same length, or ArgumentException is
-                // thrown before the native call. When one span is empty, the other's length
-                // becomes the count. Two names with two ids pass cNames 2; two names with three
-                // ids throw.
-                if (!rgszNames.IsEmpty && !pMemId.IsEmpty && rgszNames.Length != pMemId.Length) throw new ArgumentException();
-                this.GetIDsOfNames(local_rgszNames, (uint)(pMemId.IsEmpty ? rgszNames.Length : pMemId.Length), local_pMemId);
+                // Both spans must be the same length, or ArgumentException is thrown before the
+                // native call, since an empty span pins as null. Two names with two ids pass
+                // cNames 2; two names with three ids, or with none, throw.
+                if (rgszNames.Length != pMemId.Length) throw new ArgumentException();
+                this.GetIDsOfNames(local_rgszNames, (uint)pMemId.Length, local_pMemId);
             }
         }
 
