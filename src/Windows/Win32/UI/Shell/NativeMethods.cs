@@ -129,22 +129,22 @@ namespace Windows.Win32.UI.Shell
         {
             // Set to true only once DangerousAddRef succeeds, so the finally releases exactly the
             // references that were taken.
-            bool refHim = false;
+            bool refHiml = false;
             try {
                 Windows.Win32.UI.Controls.HIMAGELIST himlTmp;
                 if(himl is not null) {
                     // Holds a reference so the image list cannot be closed by another thread while
                     // the raw handle is in native use.
-                    himl.DangerousAddRef(ref refHim);
+                    himl.DangerousAddRef(ref refHiml);
                     himlTmp = (Windows.Win32.UI.Controls.HIMAGELIST)himl.DangerousGetHandle();
                 } else {
-                    // Thrown before any AddRef, so refHim is still false and the finally releases
+                    // Thrown before any AddRef, so refHiml is still false and the finally releases
                     // nothing.
                     throw new global::System.ArgumentNullException(nameof(himl));
                 }
                 ThumbBarSetImageList(hwnd, himlTmp);
             } finally {
-                if(refHim) {
+                if(refHiml) {
                     himl.DangerousRelease();
                 }
             }
